@@ -15,6 +15,52 @@ namespace Dorrozo.Core.OrderIntegrations.Getir
         public object trendyemek { get; set; }
     }
 
+    public class SiparislerGetir
+    {
+        public string id { get; set; }
+        public int status { get; set; }
+        public string clientNote { get; set; }
+        public int deliveryType { get; set; }
+        public float totalPrice { get; set; }
+        public DateTime checkoutDate { get; set; }
+        public Paymentmethodtext paymentMethodText { get; set; }
+        public Courier courier { get; set; }
+        public SiparislerProduct[] products { get; set; }
+        public Client client { get; set; }
+    }
+
+    public class Courier
+    {
+        public string name { get; set; }
+    }
+
+    public class SiparislerProduct
+    {
+        public int count { get; set; }
+        public int totalPriceWithOption { get; set; }
+        public string note { get; set; }
+        public Displayinfo displayInfo { get; set; }
+    }
+
+    public class Client
+    {
+        public string name { get; set; }
+        public string contactPhoneNumber { get; set; }
+        public Location location { get; set; }
+        public Deliveryaddress deliveryAddress { get; set; }
+    }
+
+    public class Deliveryaddress
+    {
+        public string description { get; set; }
+        public string address { get; set; }
+        public string aptNo { get; set; }
+        public string district { get; set; }
+        public string city { get; set; }
+        public string doorNo { get; set; }
+        public string floor { get; set; }
+    }
+
     public class Location
     {
         public float lat { get; set; }
@@ -133,6 +179,20 @@ namespace Dorrozo.Core.OrderIntegrations.Getir
         public Productcategory[] productCategories { get; set; }
     }
 
+    public class Productcategory
+    {
+        public string id { get; set; }
+        public Name name { get; set; }
+        public Product[] products { get; set; }
+    }
+
+    public class Product
+    {
+        public string id { get; set; }
+        public Name1 name { get; set; }
+        public float price { get; set; }
+    }
+
     public class Name
     {
         public string tr { get; set; }
@@ -173,6 +233,11 @@ namespace Dorrozo.Core.OrderIntegrations.Getir
     {
         public string tr { get; set; }
         public string en { get; set; }
+    }
+
+    public class Option
+    {
+        public Name3 name { get; set; }
     }
 
     /// <summary>
