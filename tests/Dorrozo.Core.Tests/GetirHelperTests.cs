@@ -99,9 +99,27 @@ namespace Dorrozo.Core.Tests
                 new[] { adres.Aciklama, adres.AdresMetni, adres.ApartmanNo, adres.Ilce, adres.Sehir, adres.KapıNo, adres.Kat });
             var satir = Assert.Single(siparis.SiparisUrunleri);
             Assert.Equal(3, satir.Miktari);
-            Assert.Equal(333f, satir.BirimFiyati);
+            Assert.Equal(1000f / 3, satir.BirimFiyati);
             Assert.Equal("İskender", satir.UrunAdi);
             Assert.Equal("Bol soğanlı", satir.SiparisNotu);
+        }
+
+        [Fact]
+        public void KuryesiVeAdresiOlmayanSiparisListeyiDurdurmaz()
+        {
+            var siparisler = Sun(200, @"{""getir"":[
+                {""id"":""s1"",""paymentMethodText"":{""tr"":""Nakit""},""courier"":null,""products"":[],
+                    ""client"":{""name"":""Ayşe"",""location"":null,""deliveryAddress"":null}},
+                {""id"":""s2"",""paymentMethodText"":{""tr"":""Nakit""},""courier"":{""name"":""Oğuz""},""products"":[],
+                    ""client"":{""name"":""Can"",""location"":{""lat"":41,""lon"":29},""deliveryAddress"":{""city"":""İzmir""}}}]}",
+                Helper.GetGetirOrders).Item1;
+
+            Assert.Equal(new[] { "s1", "s2" }, siparisler.Select(s => s.Id));
+            Assert.Null(siparisler[0].KuryeAdi);
+            Assert.Null(siparisler[0].Musteri.TeslimatAdresi.Sehir);
+            Assert.Equal(0f, siparisler[0].Musteri.MusteriKonumu.latitude);
+            Assert.Equal("Oğuz", siparisler[1].KuryeAdi);
+            Assert.Equal("İzmir", siparisler[1].Musteri.TeslimatAdresi.Sehir);
         }
     }
 }

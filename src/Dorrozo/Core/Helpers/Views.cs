@@ -68,29 +68,29 @@ SELECT
         0) AS ToplamSatis,
 
     COALESCE(
-        COUNT(CASE 
-                WHEN FisNo.FisNoDurumu = 4 AND FisNo.Durum = 1 THEN 1 
+        COUNT(DISTINCT CASE 
+                WHEN FisNo.FisNoDurumu = 4 AND FisNo.Durum = 1 THEN FisNo.Id 
                 ELSE NULL 
             END), 
         0) AS SatisAdedi,
 
     COALESCE(
-        COUNT(CASE 
-                WHEN FisNo.FisNoDurumu = 3 AND FisNo.Durum = 1 THEN 1 
+        COUNT(DISTINCT CASE 
+                WHEN FisNo.FisNoDurumu = 3 AND FisNo.Durum = 1 THEN FisNo.Id 
                 ELSE NULL 
             END), 
         0) AS IptalAdedi,
 
     COALESCE(
-        COUNT(CASE 
-                WHEN FisNo.FisNoDurumu = 5 AND FisNo.Durum = 1 THEN 1 
+        COUNT(DISTINCT CASE 
+                WHEN FisNo.FisNoDurumu = 5 AND FisNo.Durum = 1 THEN FisNo.Id 
                 ELSE NULL 
             END), 
         0) AS IkramAdedi,
 
     COALESCE(
-        COUNT(CASE 
-                WHEN FisNo.FisNoDurumu = 0 AND FisNo.Durum = 1 THEN 1 
+        COUNT(DISTINCT CASE 
+                WHEN FisNo.FisNoDurumu = 0 AND FisNo.Durum = 1 THEN FisNo.Id 
                 ELSE NULL 
             END), 
         0) AS AcikSiparisAdedi,
@@ -143,7 +143,7 @@ SELECT
 
 FROM
     FisNo
-    LEFT JOIN Odeme ON FisNo.Id = Odeme.FisNoId
+    LEFT JOIN Odeme ON FisNo.Id = Odeme.FisNoId AND Odeme.Durum = 1
     LEFT JOIN OdemeYontemi ON Odeme.OdemeYontemiId = OdemeYontemi.Id,
     BaslangicTarihiHesap bth
 WHERE
@@ -217,7 +217,7 @@ END;
         /// <summary>
         /// The Saatler CTE takes 24 rows of spt_values only as a row source, which gives hours 0 to
         /// 23. The LEFT JOIN makes hours with no sales still appear with a count of 0. Adet counts
-        /// joined payment rows, so it rises when one receipt has several payments. Both outputs are
+        /// receipts, so a receipt with several payments is counted once. Both outputs are
         /// formatted strings, not numbers.
         /// </summary>
         public static string SP_SaatlikSatis = @"
@@ -232,7 +232,7 @@ BEGIN
     )
     SELECT 
         S.Saat,
-        FORMAT(COUNT(F.Id), 'N0') AS Adet,
+        FORMAT(COUNT(DISTINCT F.Id), 'N0') AS Adet,
         FORMAT(ISNULL(SUM(O.Miktar), 0), 'N2') AS Tutar
     FROM 
         Saatler S
@@ -256,7 +256,7 @@ CREATE PROCEDURE dbo.SP_GunlukSatis
 AS
 BEGIN
     -- Ayın ilk ve son gününü belirle
-    DECLARE @AyIlkGun DATETIME = DATEADD(DAY, 1 - DAY(@BaslangicTarihi), @BaslangicTarihi);
+    DECLARE @AyIlkGun DATETIME = DATEADD(DAY, 1 - DAY(@BaslangicTarihi), CAST(@BaslangicTarihi AS DATE));
     DECLARE @AySonGun DATETIME = EOMONTH(@BaslangicTarihi);
 
     WITH Gunler AS (
@@ -270,7 +270,7 @@ BEGIN
     )
     SELECT 
         FORMAT(G.Tarih, 'dd.MM.yyyy') AS Tarih,  -- Tarih formatını 'dd.MM.yyyy' olarak ayarlıyoruz
-        FORMAT(COUNT(F.Id), 'N0') AS Adet,
+        FORMAT(COUNT(DISTINCT F.Id), 'N0') AS Adet,
         FORMAT(ISNULL(SUM(O.Miktar), 0), 'N2') AS Tutar
     FROM 
         Gunler G
@@ -308,7 +308,7 @@ WITH Aylar AS (
 )
 SELECT 
     FORMAT(A.AyIlkGun, 'MM.yyyy') AS Ay,  -- Ay formatı 'MM.yyyy' olarak ayarlanıyor
-    FORMAT(COUNT(F.Id), 'N0') AS Adet,  -- Satış adeti
+    FORMAT(COUNT(DISTINCT F.Id), 'N0') AS Adet,  -- Satış adeti
     FORMAT(ISNULL(SUM(O.Miktar), 0), 'N2') AS Tutar  -- Toplam tutar
 FROM 
     Aylar A
@@ -351,7 +351,7 @@ BEGIN
     )
     SELECT 
         FORMAT(Y.YilIlkGun, 'yyyy') AS Yil,  -- Yıl formatı 'yyyy' olarak ayarlanıyor
-        FORMAT(COUNT(F.Id), 'N0') AS Adet,  -- Satış adeti
+        FORMAT(COUNT(DISTINCT F.Id), 'N0') AS Adet,  -- Satış adeti
         FORMAT(ISNULL(SUM(O.Miktar), 0), 'N2') AS Tutar  -- Toplam tutar
     FROM 
         Yillar Y
@@ -392,7 +392,7 @@ WITH SatisTutarlari AS (
     FROM Satis S
     JOIN Urun U ON S.UrunId = U.Id
     JOIN FisNo F ON S.FisNoId = F.Id 
-    WHERE F.Durum = 1 
+    WHERE F.Durum = 1 AND S.Durum = 1 
     GROUP BY S.FisNoId
 ),
 EkstraTutarlari AS (
@@ -401,13 +401,14 @@ EkstraTutarlari AS (
         SUM(ISNULL(SEE.Miktari * SEE.BirimFiyati, 0)) AS EkstraTutari
     FROM Satis S
     JOIN SatisaEklenenEkstraUrun SEE ON S.Id = SEE.SatisId
+    WHERE S.Durum = 1
     GROUP BY S.FisNoId
 ),
 OdemeTutarlari AS (
     SELECT 
         FisNoId,
         SUM(Miktar) AS ToplamOdeme
-    FROM Odeme 
+    FROM Odeme WHERE Durum = 1
     GROUP BY FisNoId
 )
 
@@ -442,8 +443,8 @@ WHERE
 ";
         /// <summary>
         /// The balance is income − expense + account collections − account payouts − expenses per
-        /// cash box. A KasaHareket row with GelirGider 0 and IslemTipi 1 matches both the income
-        /// and the expense CASE, so it is counted on both sides.
+        /// cash box. A KasaHareket row is income or expense by its GelirGider, or by IslemTipi when
+        /// GelirGider is NULL, so it is counted on one side only.
         /// </summary>
         public static string KasaBakiye = @"
 CREATE VIEW KasaBakiye AS
@@ -451,7 +452,7 @@ WITH GelirCTE AS (
     SELECT 
         KasaId,
         SUM(CASE 
-            WHEN GelirGider = 0 OR IslemTipi = 0 THEN Tutar 
+            WHEN COALESCE(GelirGider, IslemTipi) = 0 THEN Tutar 
             ELSE 0 
         END) AS ToplamGelir
     FROM KasaHareket
@@ -470,7 +471,7 @@ GiderCTE AS (
     SELECT 
         KasaId,
         SUM(CASE 
-            WHEN GelirGider = 1 OR IslemTipi = 1 THEN Tutar 
+            WHEN COALESCE(GelirGider, IslemTipi) = 1 THEN Tutar 
             ELSE 0 
         END) AS ToplamGider
     FROM KasaHareket
@@ -581,7 +582,7 @@ WITH SiparisToplam AS (
         Firma F 
         CROSS JOIN Depo D
         LEFT JOIN Fatura FA ON FA.FirmaId = F.Id AND FA.DepoId = D.Id AND FA.Durum = 1 AND FA.FaturaIslemTuru = 0
-        LEFT JOIN FaturaUrunu FU ON FU.FaturaId = FA.Id
+        LEFT JOIN FaturaUrunu FU ON FU.FaturaId = FA.Id AND FU.Durum = 1
     WHERE 
         F.Durum = 1 
     GROUP BY 
@@ -641,7 +642,7 @@ WITH SiparisToplam AS (
     FROM 
         Firma F  
         LEFT JOIN Fatura FA ON FA.FirmaId = F.Id AND FA.Durum = 1 AND FA.FaturaIslemTuru = 0
-        LEFT JOIN FaturaUrunu FU ON FU.FaturaId = FA.Id
+        LEFT JOIN FaturaUrunu FU ON FU.FaturaId = FA.Id AND FU.Durum = 1
     WHERE 
         F.Durum = 1 
     GROUP BY 
@@ -708,7 +709,7 @@ SELECT
         END
     ), 3) as 'Net'
 FROM FisNo F 
-INNER JOIN Satis S ON S.FisNoId = F.Id 
+INNER JOIN Satis S ON S.FisNoId = F.Id AND S.Durum = 1 
 INNER JOIN Urun U ON S.UrunId = U.Id 
 WHERE F.FisNoDurumu = 14 AND F.Durum = 1
 AND F.KayitTarihi >= @BaslangicTarihi
@@ -716,8 +717,8 @@ AND F.KayitTarihi <= @BitisTarihi
 GROUP BY U.UrunAdi
 ";
         /// <summary>
-        /// The join to Odeme repeats each sale line once per payment, so a receipt with two
-        /// payments doubles its kg and tare.
+        /// The user is taken from the receipt's first payment, so a receipt with two payments
+        /// counts its kg and tare once.
         /// </summary>
         public static string SP_PersonelCariAlisRaporu_HurdaSatis = @"
 CREATE PROCEDURE SP_PersonelCariAlisRaporu_HurdaSatis
@@ -746,8 +747,8 @@ SELECT
         END
     ), 3) as 'Net'
 FROM FisNo F 
-INNER JOIN Satis S ON S.FisNoId = F.Id
-INNER JOIN Odeme O ON O.FisNoId = F.Id 
+INNER JOIN Satis S ON S.FisNoId = F.Id AND S.Durum = 1
+INNER JOIN Odeme O ON O.Id = (SELECT MIN(Id) FROM Odeme WHERE FisNoId = F.Id) 
 INNER JOIN Kullanici K ON O.KullaniciId = K.Id
 INNER JOIN CariHesap C ON F.CariHesapId = C.Id
 INNER JOIN Urun U ON S.UrunId = U.Id 
@@ -757,7 +758,7 @@ AND F.KayitTarihi <= @BitisTarihi
 GROUP BY K.AdSoyad, C.AdiSoyadi, U.UrunAdi
             ";
         /// <summary>
-        /// The Odeme join repeats sale lines here as well, once per payment on the receipt.
+        /// The user is taken from the receipt's first payment here as well.
         /// </summary>
         public static string SP_PersonelAlisRaporu_HurdaSatis = @"
 CREATE PROCEDURE SP_PersonelAlisRaporu_HurdaSatis
@@ -785,8 +786,8 @@ SELECT
         END
     ), 3) as 'Net'
 FROM FisNo F 
-INNER JOIN Satis S ON S.FisNoId = F.Id
-INNER JOIN Odeme O ON O.FisNoId = F.Id 
+INNER JOIN Satis S ON S.FisNoId = F.Id AND S.Durum = 1
+INNER JOIN Odeme O ON O.Id = (SELECT MIN(Id) FROM Odeme WHERE FisNoId = F.Id) 
 INNER JOIN Kullanici K ON O.KullaniciId = K.Id
 INNER JOIN Urun U ON S.UrunId = U.Id 
 WHERE F.FisNoDurumu = 14 AND F.Durum = 1
@@ -820,7 +821,7 @@ SELECT
         END
     ), 3) as 'Net'
 FROM FisNo F 
-INNER JOIN Satis S ON S.FisNoId = F.Id
+INNER JOIN Satis S ON S.FisNoId = F.Id AND S.Durum = 1
 INNER JOIN CariHesap C ON F.CariHesapId = C.Id
 INNER JOIN Urun U ON S.UrunId = U.Id 
 WHERE F.FisNoDurumu = 14 AND F.Durum = 1
@@ -916,7 +917,7 @@ WITH KasaHareketleri AS (
         KS.Adi AS KasaAdi,
         0 AS Giris,
         SUM(CASE 
-            WHEN F.FisNoDurumu = 14 AND F.Durum = 1 
+            WHEN F.FisNoDurumu = 14 AND F.Durum = 1 AND O.Durum = 1 
             THEN O.Miktar 
             ELSE 0 
         END) AS Cikis
@@ -978,7 +979,7 @@ SELECT
     ROUND(S.Fire, 2) as 'Fire',
     ROUND(S.Miktari - S.Fire, 3) as 'Net'
 FROM FisNo F 
-INNER JOIN Satis S ON S.FisNoId = F.Id 
+INNER JOIN Satis S ON S.FisNoId = F.Id AND S.Durum = 1 
 INNER JOIN Kullanici K ON F.KullaniciId = K.Id
 INNER JOIN CariHesap C ON F.CariHesapId = C.Id
 INNER JOIN Urun U ON S.UrunId = U.Id 
@@ -1009,7 +1010,7 @@ SELECT
     ROUND(S.YeniFire, 2) as 'Finans Fire',
     ROUND(S.Miktari - S.YeniFire, 3) as 'Finans Net'
 FROM FisNo F 
-INNER JOIN Satis S ON S.FisNoId = F.Id 
+INNER JOIN Satis S ON S.FisNoId = F.Id AND S.Durum = 1 
 INNER JOIN Kullanici K ON F.KullaniciId = K.Id
 INNER JOIN CariHesap C ON F.CariHesapId = C.Id
 INNER JOIN Urun U ON S.UrunId = U.Id 

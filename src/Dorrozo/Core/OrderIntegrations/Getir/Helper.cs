@@ -64,9 +64,9 @@ namespace Dorrozo.Core.OrderIntegrations.Getir
                 List<SiparisUrunu> siparisUrunleri = new List<SiparisUrunu>();
                 foreach (var item2 in item.products)
                 {
-                    // Integer division drops the remainder: total 1000 for count 3 gives 333. A
-                    // count of 0 throws DivideByZeroException.
-                    int birimFiyati = item2.totalPriceWithOption / item2.count;
+                    // The unit price keeps its fraction: total 1000 for count 3 gives 333.33. A
+                    // count of 0 gives 0.
+                    float birimFiyati = item2.count == 0 ? 0 : (float)item2.totalPriceWithOption / item2.count;
                     siparisUrunleri.Add(new SiparisUrunu
                     {
                         BirimFiyati = birimFiyati,
@@ -75,13 +75,13 @@ namespace Dorrozo.Core.OrderIntegrations.Getir
                         SiparisNotu = item2.note
                     });
                 }
-                // Courier, client, location and address are dereferenced without checks; any null
-                // one aborts the whole list with NullReferenceException.
+                // A new order may have no courier yet, and a client no location or address; those
+                // fields are left empty instead of aborting the whole list.
                 siparislerResponseModal.Add(new SiparislerResponseModal
                 {
                     Id = item.id,
                     Durum = item.status,
-                    KuryeAdi = item.courier.name,
+                    KuryeAdi = item.courier?.name,
                     OdemeTuruAdi = item.paymentMethodText.tr,
                     SiparisNotu = item.clientNote,
                     TeslimatTuru = item.deliveryType,
@@ -92,18 +92,18 @@ namespace Dorrozo.Core.OrderIntegrations.Getir
                         MusteriTelefonNumarasi = item.client.contactPhoneNumber,
                         MusteriKonumu = new MusteriKonumu
                         {
-                            latitude = item.client.location.lat,
-                            longitude = item.client.location.lon
+                            latitude = item.client.location?.lat ?? 0,
+                            longitude = item.client.location?.lon ?? 0
                         },
                         TeslimatAdresi = new TeslimatAdresi
                         {
-                            Aciklama = item.client.deliveryAddress.description,
-                            AdresMetni = item.client.deliveryAddress.address,
-                            ApartmanNo = item.client.deliveryAddress.aptNo,
-                            Ilce = item.client.deliveryAddress.district,
-                            Sehir = item.client.deliveryAddress.city,
-                            KapıNo = item.client.deliveryAddress.doorNo,
-                            Kat = item.client.deliveryAddress.floor
+                            Aciklama = item.client.deliveryAddress?.description,
+                            AdresMetni = item.client.deliveryAddress?.address,
+                            ApartmanNo = item.client.deliveryAddress?.aptNo,
+                            Ilce = item.client.deliveryAddress?.district,
+                            Sehir = item.client.deliveryAddress?.city,
+                            KapıNo = item.client.deliveryAddress?.doorNo,
+                            Kat = item.client.deliveryAddress?.floor
                         }
                     },
                     SiparisUrunleri = siparisUrunleri,

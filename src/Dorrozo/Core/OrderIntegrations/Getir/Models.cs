@@ -152,8 +152,8 @@ namespace Dorrozo.Core.OrderIntegrations.Getir
     }
 
     /// <summary>
-    /// BirimFiyati holds the integer-truncated result of total price divided by count, so
-    /// BirimFiyati times Miktari can be less than the order line total.
+    /// BirimFiyati holds the total price divided by count with its fraction, so BirimFiyati
+    /// times Miktari gives the order line total.
     /// </summary>
     public class SiparisUrunu
     {
