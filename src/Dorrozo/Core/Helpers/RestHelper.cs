@@ -8,19 +8,14 @@ namespace Dorrozo.Core.Helpers
     /// </summary>
     public static class RestHelper
     {
-        public static IRestResponse RSGet(string url, object body)
-        {
-            var client = new RestClient(url);
-            var request = new RestRequest(Method.GET);
-            if (body != null)
-                request.AddJsonBody(body);
-            return client.Execute(request);
-        }
+        public static IRestResponse RSGet(string url, object body) => Gonder(url, body, Method.GET);
 
-        public static IRestResponse RSPost(string url, object body)
+        public static IRestResponse RSPost(string url, object body) => Gonder(url, body, Method.POST);
+
+        private static IRestResponse Gonder(string url, object body, Method method)
         {
             var client = new RestClient(url);
-            var request = new RestRequest(Method.POST);
+            var request = new RestRequest(method);
             if (body != null)
                 request.AddJsonBody(body);
             return client.Execute(request);
