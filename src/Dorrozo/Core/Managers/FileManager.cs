@@ -18,7 +18,7 @@ namespace Dorrozo.Core.Managers
             _filePath = filePath;
         }
 
-        // 1. Dosya Oluşturma
+        // Dosya Oluşturma
         public void CreateFile()
         {
             try
@@ -59,7 +59,7 @@ namespace Dorrozo.Core.Managers
             }
         }
 
-        // 2. Dosyanın Varlığını Kontrol Etme
+        // Dosyanın Varlığını Kontrol Etme
         public bool FileExists()
         {
             return File.Exists(_filePath);
@@ -79,7 +79,7 @@ namespace Dorrozo.Core.Managers
             }
         }
 
-        // 3. Dosya Okuma (Generic Destekli)
+        // Dosya Okuma (Generic Destekli)
         public T ReadLine()
         {
             try
@@ -132,7 +132,7 @@ namespace Dorrozo.Core.Managers
             }
         }
 
-        // 4. Dosyaya Yazma (Generic Destekli)
+        // Dosyaya Yazma (Generic Destekli)
         public void WriteLine(T content)
         {
             try
@@ -268,7 +268,7 @@ namespace Dorrozo.Core.Managers
             }
         }
 
-        // 6. Dosya Silme
+        // Dosya Silme
         public void DeleteFile()
         {
             try
@@ -282,7 +282,7 @@ namespace Dorrozo.Core.Managers
             }
         }
 
-        // 7. Dosya Kopyalama
+        // Dosya Kopyalama
         public void CopyFile(string destinationPath)
         {
             try
@@ -296,7 +296,7 @@ namespace Dorrozo.Core.Managers
             }
         }
 
-        // 8. Dosya Taşıma
+        // Dosya Taşıma
         public void MoveFile(string destinationPath)
         {
             try
