@@ -30,17 +30,17 @@ namespace Dorrozo.Core.OrderIntegrations.Getir
             // Only the top levels are checked; a category with null products or null name throws
             // NullReferenceException in the loops below.
             if (urunBilgileri.getir == null || urunBilgileri.getir.productCategories == null) return null;
-            foreach (var item in urunBilgileri.getir.productCategories)
+            foreach (var kategori in urunBilgileri.getir.productCategories)
             {
-                foreach (var item2 in item.products)
+                foreach (var urun in kategori.products)
                 {
                     urunlerResponseModal.Add(new UrunlerResponseModal
                     {
-                        UrunKategorisiId = item.id,
-                        UrunId = item2.id,
-                        UrunKategorisiAdi = item.name.tr,
-                        UrunAdi = item2.name.tr,
-                        Fiyati = item2.price
+                        UrunKategorisiId = kategori.id,
+                        UrunId = urun.id,
+                        UrunKategorisiAdi = kategori.name.tr,
+                        UrunAdi = urun.name.tr,
+                        Fiyati = urun.price
                     });
                 }
             }
@@ -59,55 +59,55 @@ namespace Dorrozo.Core.OrderIntegrations.Getir
                 return null;
             SiparislerModal siparisBilgileri = JsonConvert.DeserializeObject<SiparislerModal>(response.Content);
             if (siparisBilgileri.getir == null) return null;
-            foreach (var item in siparisBilgileri.getir)
+            foreach (var siparis in siparisBilgileri.getir)
             {
                 List<SiparisUrunu> siparisUrunleri = new List<SiparisUrunu>();
-                foreach (var item2 in item.products)
+                foreach (var urun in siparis.products)
                 {
                     // The unit price keeps its fraction: total 1000 for count 3 gives 333.33. A
                     // count of 0 gives 0.
-                    float birimFiyati = item2.count == 0 ? 0 : (float)item2.totalPriceWithOption / item2.count;
+                    float birimFiyati = urun.count == 0 ? 0 : (float)urun.totalPriceWithOption / urun.count;
                     siparisUrunleri.Add(new SiparisUrunu
                     {
                         BirimFiyati = birimFiyati,
-                        Miktari = item2.count,
-                        UrunAdi = item2.displayInfo.title.tr,
-                        SiparisNotu = item2.note
+                        Miktari = urun.count,
+                        UrunAdi = urun.displayInfo.title.tr,
+                        SiparisNotu = urun.note
                     });
                 }
                 // A new order may have no courier yet, and a client no location or address; those
                 // fields are left empty instead of aborting the whole list.
                 siparislerResponseModal.Add(new SiparislerResponseModal
                 {
-                    Id = item.id,
-                    Durum = item.status,
-                    KuryeAdi = item.courier?.name,
-                    OdemeTuruAdi = item.paymentMethodText.tr,
-                    SiparisNotu = item.clientNote,
-                    TeslimatTuru = item.deliveryType,
-                    ToplamTutar = item.totalPrice,
+                    Id = siparis.id,
+                    Durum = siparis.status,
+                    KuryeAdi = siparis.courier?.name,
+                    OdemeTuruAdi = siparis.paymentMethodText.tr,
+                    SiparisNotu = siparis.clientNote,
+                    TeslimatTuru = siparis.deliveryType,
+                    ToplamTutar = siparis.totalPrice,
                     Musteri = new Musteri
                     {
-                        MusteriAdi = item.client.name,
-                        MusteriTelefonNumarasi = item.client.contactPhoneNumber,
+                        MusteriAdi = siparis.client.name,
+                        MusteriTelefonNumarasi = siparis.client.contactPhoneNumber,
                         MusteriKonumu = new MusteriKonumu
                         {
-                            latitude = item.client.location?.lat ?? 0,
-                            longitude = item.client.location?.lon ?? 0
+                            latitude = siparis.client.location?.lat ?? 0,
+                            longitude = siparis.client.location?.lon ?? 0
                         },
                         TeslimatAdresi = new TeslimatAdresi
                         {
-                            Aciklama = item.client.deliveryAddress?.description,
-                            AdresMetni = item.client.deliveryAddress?.address,
-                            ApartmanNo = item.client.deliveryAddress?.aptNo,
-                            Ilce = item.client.deliveryAddress?.district,
-                            Sehir = item.client.deliveryAddress?.city,
-                            KapıNo = item.client.deliveryAddress?.doorNo,
-                            Kat = item.client.deliveryAddress?.floor
+                            Aciklama = siparis.client.deliveryAddress?.description,
+                            AdresMetni = siparis.client.deliveryAddress?.address,
+                            ApartmanNo = siparis.client.deliveryAddress?.aptNo,
+                            Ilce = siparis.client.deliveryAddress?.district,
+                            Sehir = siparis.client.deliveryAddress?.city,
+                            KapıNo = siparis.client.deliveryAddress?.doorNo,
+                            Kat = siparis.client.deliveryAddress?.floor
                         }
                     },
                     SiparisUrunleri = siparisUrunleri,
-                    SiparisTarihi = item.checkoutDate
+                    SiparisTarihi = siparis.checkoutDate
                 });
             }
             return siparislerResponseModal;
