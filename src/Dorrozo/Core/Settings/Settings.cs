@@ -59,7 +59,7 @@ namespace Dorrozo.Core.Settings
         {
             // Convert.ToBoolean throws FormatException if a stored flag is anything other than
             // "true" or "false" (case-insensitive), so one bad value makes the whole read fail.
-            Settings settings = new Settings
+            return new Settings
             {
                 ConnectionString = RegistryHelper.GetValue(SettingKeys.ConnectionString, " "),
                 FirmaAdi = RegistryHelper.GetValue(SettingKeys.FirmaAdi, " "),
@@ -77,7 +77,6 @@ namespace Dorrozo.Core.Settings
                 IkinciTeraziComPort = RegistryHelper.GetValue(SettingKeys.IkinciTeraziComPort, " "),
                 HuginEntegrasyonu = Convert.ToBoolean(RegistryHelper.GetValue(SettingKeys.HuginEntegrasyonu, "false")),
             };
-            return settings;
         }
 
         /// <summary>
@@ -85,8 +84,7 @@ namespace Dorrozo.Core.Settings
         /// </summary>
         public static T GetSetting<T>(Func<Settings, T> getAction)
         {
-            Settings settings = GetSettings();
-            return getAction(settings);
+            return getAction(GetSettings());
         }
 
         /// <summary>
